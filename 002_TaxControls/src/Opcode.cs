@@ -1,0 +1,5 @@
+internal enum opcode
+{
+	plus, minus, times, dividedby, greaterthan, lessthan, equals,
+	logicaland, logicalor, lesserof, greaterof, makeinteger, modulus
+}

@@ -1,0 +1,1 @@
+enum Output {none, console, file}

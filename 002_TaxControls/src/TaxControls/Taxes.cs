@@ -1,0 +1,516 @@
+using System;
+using System.Text.RegularExpressions;
+using System.IO;
+using System.Collections;
+using System.Collections.Generic;
+using CLRScheme;
+
+namespace TaxControls
+{
+public class Taxes : IEnumerable
+{
+	internal Hashtable _taxes = new Hashtable();
+	internal Hashtable _taxhash = new Hashtable();
+	internal Dictionary<int,HashSet<string>> _zip2names;
+	internal CTaxControl _taxcontrol;
+	internal Scheme _sc;
+	private string _serial;
+
+   private static Dictionary<string,int> h;
+
+   internal Taxes(CTaxControl tc) {
+		_taxcontrol = tc;
+		_sc = new Scheme();
+		_zip2names = new Dictionary<int,HashSet<string>>();
+   }
+
+   public CTaxControl TaxControl {
+		get { return _taxcontrol; }
+   }
+
+   public int Count {
+		get { return _taxes.Keys.Count; }
+	}
+
+   /// <summary>
+   /// The table must be loaded first, because the other lookups throw or return empty for an
+   /// uncached path.
+   /// </summary>
+   public void Read(string path, bool force=false) {
+      _taxes = TaxStore.GetTable(path, this, force);
+      _taxhash = TaxStore.GetTaxHash(path);
+      _sc = TaxStore.GetScheme(path, _sc, this);
+      _serial = TaxStore.GetSerial(path);
+      _zip2names = TaxStore.GetZip2Names(path);
+   }
+
+   public void Read(string name, Stream stream, bool force=false) {
+      _taxes = TaxStore.GetTable(name, stream, this, force);
+      _taxhash = TaxStore.GetTaxHash(name);
+      _sc = TaxStore.GetScheme(name, _sc, this);
+      _serial = TaxStore.GetSerial(name);
+      _zip2names = TaxStore.GetZip2Names(name);
+   }
+
+   internal Hashtable Zips2Lists() {
+      Hashtable ht = new Hashtable();
+      foreach (var z in _zip2names.Keys) {
+        HashSet<string> nl = _zip2names[z];
+        object lst = null;
+        if (nl != null) {
+           System.Collections.IEnumerator ee = nl.GetEnumerator();
+           while (ee.MoveNext()) {
+             char[] cs = ((string) ee.Current).ToCharArray();
+             lst = new Pair(SchemeUtils.Str(cs), lst);
+           }
+           ht[z] = lst;
+        }
+      }
+      return ht;
+   }
+
+   public string Serial {
+		get { return _serial; }
+	}
+
+   public string Dump() {
+     string ret = string.Empty;
+     var arr = GetEnumerator();
+     while (arr.MoveNext()) {
+       Tax t = (Tax) arr.Current;
+       ret += t.Name;
+     }
+     return ret;
+   }
+
+   /// <summary>
+   /// Expects month/day/year, as in "3/15/2008". Any other shape returns DateTime's default value,
+   /// and bad numbers throw.
+   /// </summary>
+   internal static DateTime string2date(string s) {
+     DateTime d = new DateTime();
+     Regex regex = new Regex("/");
+     string[] sa = regex.Split(s);
+     if (sa.Length == 3) {
+        int year = Int32.Parse(sa[2]);
+        int mon = Int32.Parse(sa[0]);
+        int day = Int32.Parse(sa[1]);
+        d = new DateTime(year, mon, day);
+     }
+     return d;
+   }
+   /// <summary>
+   /// Among versions effective on or before the pay date, the latest wins; when none qualify, the
+   /// first stored version is used.
+   /// </summary>
+   internal Tax GetNewestBeforePayDate(ArrayList al) {
+      // a key points to at least one value
+      // qualify candidates based on PayDate
+      // choose the newest effective date among qualified
+      ArrayList _defaults = new ArrayList();
+      DateTime d = _taxcontrol.PayDate;
+      Tax newest = null;
+      for (int i = 0; i < al.Count; i++) {
+        Tax t = (Tax) al[i];
+        DateTime eff = t.EffectiveDate;
+        if (eff <= d) {
+           _defaults.Add(t);
+        }
+     }
+     if (_defaults.Count == 0) {
+       return (Tax) al[0];
+     }
+     if (_defaults.Count == 1) {
+       return (Tax) _defaults[0];
+     }
+
+     newest = (Tax) _defaults[0];
+     DateTime age = newest.EffectiveDate;
+     for (int i = 1; i < _defaults.Count; i++) {
+       Tax k = (Tax) _defaults[i];
+       DateTime age0 = k.EffectiveDate;
+       if (age0 > age) {
+         newest = k;
+         age = age0;
+       }
+     }
+     return newest;
+  }
+
+   public bool Contains(string name) {
+     return _taxes.Contains(name.ToLower().Trim());
+   }
+
+   public Tax Item(string name) {
+		string key = name.ToLower().Trim();
+		if (!_taxes.Contains(key)) {
+			throw new TaxControlException(string.Format("Tax not found: {0}", name));
+		}
+		object o = _taxes[key];
+		if ( o is ArrayList ) {
+			return GetNewestBeforePayDate((ArrayList) o);
+		}
+
+		return (Tax) o;
+   }
+
+   public System.Collections.IEnumerator GetEnumerator() {
+	   return new TaxEnumerator(_taxes, this);
+   }
+
+
+   /// <summary>
+   /// An index equal to Count gets past this check and falls through to return null. Index order is
+   /// the Hashtable's, which is not insertion order.
+   /// </summary>
+   public Tax Item (int n) {
+		if (n > _taxes.Count || n < 0) {
+			System.Console.WriteLine("Tax.Item({0}), Count: {1}",
+                                       n, _taxes.Count);
+			throw new TaxControlException("Item: index out of bounds");
+		}
+		int ndx = 0;
+		foreach (DictionaryEntry de in _taxes) {
+			if (ndx++ == n) {
+				object o = de.Value;
+				if ( o is ArrayList ) {
+					return GetNewestBeforePayDate((ArrayList) o);
+				}
+				else {
+					return (Tax) o;
+				}
+			}
+		}
+		return (Tax) null;
+   }
+
+   public void Add(Tax t) {
+     Log.Write("Add: " + t.Name);
+	  t.Name = t.Name.Trim();
+	  string lowerkey = t.Name.ToLower();
+	  if (_taxes.ContainsKey(lowerkey)) {
+			ArrayList al = null;
+			object v = _taxes[lowerkey];
+			if (v is ArrayList)  {
+				al = (ArrayList) v;
+			}
+			else {
+			   al = new ArrayList();
+			   al.Add(v);
+		    }
+			al.Add(t);
+			_taxes[lowerkey] = al;
+	  }  // there is existing data added
+	  else {
+        _taxes.Add(lowerkey, t);
+	  }
+   }
+
+   /// <summary>
+   /// Removes the one version matching the exact trimmed name and effective date. A single
+   /// remaining version is stored bare again.
+   /// </summary>
+   internal bool Remove(string name, DateTime eff) {
+          name = name.Trim();
+	      string lowerkey = name.ToLower();
+          bool removed = false;
+	      if (_taxes.ContainsKey(lowerkey)) {
+			ArrayList al = null;
+			object v = _taxes[lowerkey];
+			if (v is ArrayList)  {
+				al = (ArrayList) v;
+			}
+			else {
+			   al = new ArrayList();
+			   al.Add(v);
+		    }
+            // we have to iterate as equals does not necessarily work
+            for (int i = 0; i < al.Count; i++) {
+              Tax t = (Tax) al[i];
+              // The comparison is case-sensitive here, although the key lookup above is not.
+              bool n0 = t.Name.Equals(name);
+              bool e0 = t.EffectiveDate.Equals(eff);
+              if (n0 && e0) {
+				  al.Remove(t);
+                  if (al.Count == 0) {
+				    _taxes.Remove(lowerkey);
+                  }
+                  else if (al.Count == 1) {
+				    _taxes[lowerkey] = al[0];
+                  }
+                  else {
+				    _taxes[lowerkey] = al;
+                  }
+                  removed = true;
+                  break;
+              }
+			}
+	      }  // there is existing data added
+		  return removed;
+   }
+
+   internal bool Remove(string name, string eff) {
+          return Remove(name, string2date(eff));
+   }
+
+   internal void RegisterZip(Tax t) {
+      ArrayList ar = SplitZipString(t.Zip);
+      IEnumerator e = ar.GetEnumerator();
+      while (e.MoveNext()) {
+        int zk = (int) e.Current;
+        if (!_zip2names.ContainsKey(zk)) {
+           _zip2names.Add(zk, new HashSet<string>());
+        }
+        _zip2names[zk].Add(t.Name);
+      }
+
+      object obj = SchemeUtils.MakeTaxVector(t);
+      string key = t.Name.ToLower();
+      // handle name collisions
+      if (_taxhash.ContainsKey(key)) {
+         if (_taxhash[key] is Pair) {
+           _taxhash[key] =
+                      SchemeUtils.Cons(obj, _taxhash[key]);
+         }
+         else {
+           _taxhash[key] =
+                SchemeUtils.Cons(obj, SchemeUtils.Cons(_taxhash[key], null));
+         }
+      }
+      else {
+        _taxhash[key] = obj;
+      }
+   }
+
+   private ArrayList SplitZipString(string z) {
+    string[] sits;
+    ArrayList ret = new ArrayList();
+    System.Text.RegularExpressions.Regex regex =
+         new System.Text.RegularExpressions.Regex(",");
+    sits = regex.Split(z);
+    if (sits[0].Length > 0) {
+       System.Text.RegularExpressions.Regex nextregex =
+         new System.Text.RegularExpressions.Regex("-");
+       foreach (var v in sits) {
+           string[] its = nextregex.Split(v);
+           if (its.Length == 1) {
+              int it = Int32.Parse(its[0]);
+              ret.Add(it);
+         }
+         else {
+           int start = Int32.Parse(its[0]);
+           int end = Int32.Parse(its[1]);
+           for (int i = start; i <= end; i++) {
+             ret.Add(i);
+           }
+         }
+       }
+    }
+    return ret;
+  }
+
+   /// <summary>
+   /// Returns a comma-joined list of the taxes whose work rule passes for the work ZIP or whose
+   /// home rule passes for the home ZIP. A tax that passes both appears once.
+   /// </summary>
+   internal string TaxNamesForZip(int workzip, int homezip, Scheme sc) {
+     HashSet<string> work;
+     if (!_zip2names.TryGetValue(workzip, out work)) {
+       work = new HashSet<string>();
+     }
+     HashSet<string> home;
+     if (!_zip2names.TryGetValue(homezip, out home)) {
+       home = new HashSet<string>();
+     }
+
+     // put everything in the hash to avoid dups
+     Hashtable h = new Hashtable(10);
+     CLRScheme.Environment e = new CLRScheme.Environment(null, null, sc.GlobalEnvironment);
+     string ret = string.Empty;
+     e.Define("*workzip*", SchemeUtils.Num(workzip));
+     e.Define("*homezip*", SchemeUtils.Num(homezip));
+     // The company ZIP is used only when the script already defines *companyzip*; otherwise the
+     // work ZIP stands in.
+     if (e.Found("*companyzip*")) {
+       e.Define("*companyzip*", SchemeUtils.Num(_taxcontrol.CompanyZip));
+     }
+     else {
+       e.Define("*companyzip*", SchemeUtils.Num(workzip));
+     }
+     if (work != null) {
+       IEnumerator ie = work.GetEnumerator();
+       while (ie.MoveNext()) {
+         string w = (string) ie.Current;
+         Tax t = Item(w);
+         object have = t.EvalWorkRule(sc, e);
+         try {
+           if (have == SchemeUtils.TRUE) {
+              h.Add(w, null);
+           }
+         } catch (System.ArgumentException) {
+           // key is already there
+         }
+       }
+     }
+     if (home != null) {
+       IEnumerator ie = home.GetEnumerator();
+       while (ie.MoveNext()) {
+         string w = (string) ie.Current;
+         Tax t = Item(w);
+         object have = t.EvalHomeRule(sc, e);
+         try {
+           if (have == SchemeUtils.TRUE) {
+             h.Add(w, null);
+           }
+         } catch (System.ArgumentException) {
+           // key is already there
+         }
+       }
+     }
+     System.Collections.ICollection kk = h.Keys;
+     System.Collections.IEnumerator ee = kk.GetEnumerator();
+     if (ee.MoveNext()) {
+        ret = (string) ee.Current;
+        while (ee.MoveNext()) {
+          ret = ret + ","
+                 + (string) ee.Current;
+        }
+      }
+     return ret;
+  }
+
+   /// <summary>
+   /// Throws KeyNotFoundException when the ZIP is unknown. Returns 0 when no state-type tax ("S")
+   /// is registered there.
+   /// </summary>
+   internal int StateFips(int zipcode) {
+	  HashSet<string> names = _zip2names[zipcode];
+      foreach (var n in names) {
+         Tax t = Item(n);
+         if (t.TaxType == "S") {
+               return FromState(n);
+         }
+      }
+      return 0;
+    }
+
+  /// <summary>
+  /// The first two characters of the tax name are taken as the state abbreviation. Unknown
+  /// abbreviations give 0, and PR maps to 72.
+  /// </summary>
+  internal int FromState(string name) {
+    string abbr = name.Substring(0,2);
+    int num;
+    if (h == null) {
+      h = new Dictionary<string, int>(51);
+      h.Add("AL", 0);
+      h.Add("AK", 1);
+      h.Add("AZ", 2);
+      h.Add("AR", 3);
+      h.Add("CA", 4);
+      h.Add("CO", 5);
+      h.Add("CT", 6);
+      h.Add("DE", 7);
+      h.Add("DC", 8);
+      h.Add("FL", 9);
+      h.Add("GA", 10);
+      h.Add("HI", 11);
+      h.Add("ID", 12);
+      h.Add("IL", 13);
+      h.Add("IN", 14);
+      h.Add("IA", 15);
+      h.Add("KS", 16);
+      h.Add("KY", 17);
+      h.Add("LA", 18);
+      h.Add("ME", 19);
+      h.Add("MD", 20);
+      h.Add("MA", 21);
+      h.Add("MI", 22);
+      h.Add("MN", 23);
+      h.Add("MS", 24);
+      h.Add("MO", 25);
+      h.Add("MT", 26);
+      h.Add("NE", 27);
+      h.Add("NV", 28);
+      h.Add("NH", 29);
+      h.Add("NJ", 30);
+      h.Add("NM", 31);
+      h.Add("NY", 32);
+      h.Add("NC", 33);
+      h.Add("ND", 34);
+      h.Add("OH", 35);
+      h.Add("OK", 36);
+      h.Add("OR", 37);
+      h.Add("PA", 38);
+      h.Add("PR", 39);
+      h.Add("RI", 40);
+      h.Add("SC", 41);
+      h.Add("SD", 42);
+      h.Add("TN", 43);
+      h.Add("UT", 44);
+      h.Add("VT", 45);
+      h.Add("VA", 46);
+      h.Add("WA", 47);
+      h.Add("WV", 48);
+      h.Add("WI", 49);
+      h.Add("WY", 50);
+    }
+    if (h.TryGetValue(abbr, out num)) {
+       switch (num) {
+          case 0: return 1;
+          case 1: return 2;
+          case 2: return 4;
+          case 3: return 5;
+          case 4: return 6;
+          case 5: return 8;
+          case 6: return 9;
+          case 7: return 10;
+          case 8: return 11;
+          case 9: return 12;
+          case 10: return 13;
+          case 11: return 15;
+          case 12: return 16;
+          case 13: return 17;
+          case 14: return 18;
+          case 15: return 19;
+          case 16: return 20;
+          case 17: return 21;
+          case 18: return 22;
+          case 19: return 23;
+          case 20: return 24;
+          case 21: return 25;
+          case 22: return 26;
+          case 23: return 27;
+          case 24: return 28;
+          case 25: return 29;
+          case 26: return 30;
+          case 27: return 31;
+          case 28: return 32;
+          case 29: return 33;
+          case 30: return 34;
+          case 31: return 35;
+          case 32: return 36;
+          case 33: return 37;
+          case 34: return 38;
+          case 35: return 39;
+          case 36: return 40;
+          case 37: return 41;
+          case 38: return 42;
+          case 39: return 72;
+          case 40: return 44;
+          case 41: return 45;
+          case 42: return 46;
+          case 43: return 47;
+          case 44: return 49;
+          case 45: return 50;
+          case 46: return 51;
+          case 47: return 53;
+          case 48: return 54;
+          case 49: return 55;
+          case 50: return 56;
+      }
+    }
+    return 0;
+  }
+}
+}
