@@ -561,8 +561,8 @@ public class Demo : Form
     {
         ComboBox c = new ComboBox();
         c.Items.Add("Single");
-        c.Items.Add("Widow(er)");
         c.Items.Add("Head of Household");
+        c.Items.Add("Widow(er)");
         c.Items.Add("Married Filing Jointly");
         c.Items.Add("Married Filing Separately");
         c.Items.Add("Married Both Employed");

@@ -272,7 +272,7 @@ namespace CLRScheme {
             _sexps[33] = "(define (within zc . rest)			" +
                         "     (let* (				" +
                         "     (rlist (map (lambda (taxname) (numeric-zip-within zc (ziplist (gettax taxname)))) rest)) " +
-                        "      (result (orlist rlist)))   result)         ";
+                        "      (result (orlist rlist)))   result))        ";
 
 
             // Tax names registered for the home or work zip; an unknown zip gives the empty list.
@@ -354,15 +354,15 @@ namespace CLRScheme {
             _sexps[52] = "(define reference (macro (desc op ref)  (quasiquote (make-reference (unquote desc) (quote (unquote op)) (unquote ref)))))";
             _sexps[53] = "(define ifexp (macro (desc op . kids)  (quasiquote (make-ifexpression (unquote desc) (quote (unquote op)) (unquote-splicing kids)))))";
             _sexps[54] = "(define table (macro (desc op entry-list source) (quasiquote (make-table (unquote desc) (quote (unquote op)) (quote (unquote entry-list)) (unquote source)))))";
-            // Turns ((tag text) ...) into <tag>text</tag> entries, and #f into an empty string.
-            _sexps[55] = "(define xml (macro (form) (if (not form) \"\" (apply string-append (map (lambda (f) (let ((tag (string-append (symbol->string (car f)) \">\"))) (string-append \"<\" tag (second f) \"</\" tag \"\\\\n\"))) form)))))";
+            // Turns ((tag text) ...) into <tag>text</tag> entries, one a line, and #f into an empty string.
+            _sexps[55] = "(define xml (macro (form) (if (not form) \"\" (apply string-append (map (lambda (f) (let ((tag (string-append (symbol->string (car f)) \">\"))) (string-append \"<\" tag (second f) \"</\" tag \"\\n\"))) form)))))";
 
 
 
             // The formula is quoted so read-tax receives it as unevaluated data; the XML
-            // instructions become text when the macro expands.
+            // instructions become text when the expansion is evaluated.
             _sexps[56] = "(define tax (macro (name scheme-formula xml-instr . rest)" +
-						"(quasiquote (read-tax (unquote name) (quote  (unquote scheme-formula)) (unquote (xml xml-instr)) (unquote-splicing  rest)))))";
+						"(quasiquote (read-tax (unquote name) (quote  (unquote scheme-formula)) (xml (unquote xml-instr)) (unquote-splicing  rest)))))";
             // Skips the first element of data and wraps each remaining entry in a tax form.
             _sexps[57] = "(define taxes (macro (data) (quasiquote (list (unquote-splicing (map (lambda (t) (quasiquote (tax (unquote-splicing  t)))) (cdr data)))))))";
 

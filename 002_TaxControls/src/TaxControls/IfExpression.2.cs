@@ -8,7 +8,7 @@ namespace TaxControls
 	/// Three-child container: child 0 is the test, child 1 the then-branch, optional child 2 the
 	/// else-branch.
 	/// </summary>
-	internal class IfExpression : ContainerExpression
+	internal partial class IfExpression : ContainerExpression
 	{
 		public IfExpression()
 		{

@@ -73,6 +73,7 @@ namespace TaxControls
             _container = con;
             _homesexp = null;
             _worksexp = null;
+            _instructions = GetInstructions();
         }
 
 
@@ -589,6 +590,7 @@ namespace TaxControls
             sc.Define("*stateexemptions*", tc.StateExemptions);
             sc.Define("*supplemental*", (!tc.Supplemental ? "#f" : "#t"));
             sc.Define("*unemployment-rate*", tc.UnemploymentRate);
+            sc.Define("*pay-date*", Util.Date2Int(tc.PayDate));
             return sc;
         }
 
@@ -628,11 +630,11 @@ namespace TaxControls
                 remainder = remainder.Trim();
                 if (token == "title")
                 {
-                    format += body + "\r\n";
+                    format += body + Environment.NewLine;
                 }
                 else
                 {
-                    format += token + ": " + body + "\r\n";
+                    format += token + ": " + body + Environment.NewLine;
                 }
             }
             return format;
