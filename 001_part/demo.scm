@@ -524,6 +524,6 @@
    ((title "Denver occupational privilege tax, employer, 4 a month"))
    "2025" "L" #f #f #f "" "1/1/2025" #f "" "" "" "")
   ("PA Philadelphia"
-   (container "Philadelphia wage tax" + (employeefield + *earnings*) (ifexp "Resident" + (employeefield + *auxiliary*) (amount "" * 0.0375) (amount "" * 0.0344)))
+   (container "Philadelphia wage tax" + (employeefield + *earnings*) (ifexp "Resident rate" * (employeefield + *auxiliary*) (amount "" + 0.0375) (amount "" + 0.0344)))
    ((title "Philadelphia wage tax") (Auxiliary "1 for a resident of Philadelphia (3.75%), 0 for a nonresident (3.44%)"))
    "2025" "L" #t #f #f "" "1/1/2025" #f "" "" "" "" "" "" "Resident"))
