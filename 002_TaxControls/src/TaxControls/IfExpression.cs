@@ -3,7 +3,7 @@ namespace TaxControls
    using CLRScheme;
 
    /// <summary>
-   /// This constructor gives all three children: condition, then-branch, else-branch.
+   /// The five-argument constructor gives all three children: condition, then-branch, else-branch.
    /// </summary>
    internal partial class IfExpression : ContainerExpression
    {
