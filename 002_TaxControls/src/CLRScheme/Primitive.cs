@@ -191,8 +191,7 @@ namespace CLRScheme
                object row = First(rows);
                entries.Add(new TableEntry(N(row, 0), N(row, 1), N(row, 2)));
             }
-            ContainerExpression source = Arg(a, 3) as ContainerExpression ?? new ContainerExpression(new Operator(), (Expression)Arg(a, 3));
-            return new TableExpression(S(a, 0), Op(a), entries, source);
+            return new TableExpression(S(a, 0), Op(a), entries, InContainer(Arg(a, 3)));
          });
          Def(g, "read-tax", a => ReadTax(sc, ToArray(a)));
          Def(g, "find-tax", a => ((CTaxControl)Arg(a, 1)).Taxes.Item(S(a, 0)));
@@ -215,8 +214,7 @@ namespace CLRScheme
          }
          else
          {
-            object e = sc.Eval(v[1], sc.GlobalEnvironment);
-            tree = e as ContainerExpression ?? new ContainerExpression(new Operator(), (Expression)e);
+            tree = InContainer(sc.Eval(v[1], sc.GlobalEnvironment));
          }
          Tax t = new Tax(SchemeUtils.Text(v[0]), formula, SchemeUtils.Text(v[2]), SchemeUtils.Text(v[3]),
             SchemeUtils.Text(v[4]), SchemeUtils.Truth(v[5]), SchemeUtils.Truth(v[6]), SchemeUtils.Truth(v[7]),
@@ -235,6 +233,14 @@ namespace CLRScheme
             t._auxtag = SchemeUtils.Text(v[17]);
          }
          return t;
+      }
+
+      /// <summary>
+      /// A container as it is; any other expression becomes the only child of a new container.
+      /// </summary>
+      private static ContainerExpression InContainer(object e)
+      {
+         return e as ContainerExpression ?? new ContainerExpression(new Operator(), (Expression)e);
       }
 
       private static void Def(Environment g, string name, Func<object, object> body)

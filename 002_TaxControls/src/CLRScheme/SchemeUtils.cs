@@ -83,10 +83,6 @@ namespace CLRScheme
       /// </summary>
       public static string Text(object x)
       {
-         if (x is char[])
-         {
-            return new string((char[])x);
-         }
          return x == FALSE ? string.Empty : Stringify(x);
       }
 
