@@ -24,11 +24,11 @@ namespace TaxControls.Tests
          tc.Earnings = 3000M;
          tc.Exemptions = 2000;
          tc.FilingStatus = FilingStatus.FilingSingle;
-         // (36000 - 18325) * 12% + 1192.50 - 2000 credit = 1313.50 a year.
-         Assert.Equal(109.46M, Amount(tc, "Federal Income Tax"));
+         // (36000 - 8600 - 18325) * 12% + 1192.50 - 2000 credit = 281.50 a year.
+         Assert.Equal(23.46M, Amount(tc, "Federal Income Tax"));
          Assert.Equal(186.00M, Amount(tc, "FICA SS"));
          Assert.Equal(43.50M, Amount(tc, "FICA Med"));
-         Assert.Equal(2661.04M, tc.Earnings - 109.46M - 186.00M - 43.50M);
+         Assert.Equal(2747.04M, tc.Earnings - 23.46M - 186.00M - 43.50M);
 
          // (36000 - 5540 - 26264) * 4.4% + 455.94 = 640.564 a year.
          Assert.Equal(53.38M, Amount(tc, "CA"));
