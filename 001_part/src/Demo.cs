@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Drawing;
 using TaxControls;
@@ -860,15 +861,15 @@ public class Demo : Form
 
     /// <summary>
     /// Any parse failure, including a null field or empty text, yields 0. Parsing follows the
-    /// current culture. Values pass through float, which keeps about 7 significant digits, so
-    /// 123456.78 becomes 123456.8 once cast to decimal. The (int) casts truncate, so "2.9" gives 2.
+    /// current culture and accepts what float.Parse accepts. The (int) casts truncate, so "2.9"
+    /// gives 2.
     /// </summary>
-    float SafeParse(TextBox fld)
+    decimal SafeParse(TextBox fld)
     {
-        float val = 0;
+        decimal val = 0;
         try
         {
-            val = float.Parse(fld.Text);
+            val = decimal.Parse(fld.Text, NumberStyles.Float | NumberStyles.AllowThousands);
         }
         catch (Exception) { }
         return val;
