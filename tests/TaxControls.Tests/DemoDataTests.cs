@@ -38,6 +38,7 @@ namespace TaxControls.Tests
          Assert.True(tc.Taxes.Item("TX").Discontinued);
          Assert.Equal(0M, Amount(tc, "TX"));
          Assert.Equal(150.00M, Amount(tc, "TX Unemployment"));
+         Assert.Equal(48, tc.Taxes.FromState("TX Unemployment"));
 
          Assert.True(tc.HasTax("CO Denver Employer"));
          Assert.Equal(5.75M, Amount(tc, "CO Denver"));

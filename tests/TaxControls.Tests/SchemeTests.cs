@@ -75,6 +75,9 @@ namespace TaxControls.Tests
          Assert.Equal("#f", Show("(hashtable-get zips 15218)"));
          Assert.Equal("found", Show("(hashtable-gets taxes (string-downcase \"PA\"))"));
          Assert.Equal("#f", Show("(hashtable-gets taxes \"ny\")"));
+         sc.Define("*zips*", zips);
+         sc.Define("*companyzip*", 15218.0);
+         Assert.Equal("#f", Show("(unemploymenttax)"));
       }
 
       [Fact]

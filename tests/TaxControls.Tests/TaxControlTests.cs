@@ -48,8 +48,11 @@ namespace TaxControls.Tests
          tc.RoundWhenOptional = true;
          Assert.Equal(84, Amount(tc, "Optional"));
          Assert.Equal(0, Amount(tc, "NoElse"));
+         Tax noElse = tc.Taxes.Item("NoElse");
+         Assert.Equal(0.0, noElse.Expression.GetSchemeValue(noElse.SetSchemeEnv(tc)));
          tc.Supplemental = true;
          Assert.Equal(10, Amount(tc, "NoElse"));
+         Assert.Equal(120.0, noElse.Expression.GetSchemeValue(noElse.SetSchemeEnv(tc)));
          Assert.Throws<TaxControlException>(() => Amount(tc, "Nonesuch"));
       }
 

@@ -328,7 +328,7 @@ namespace CLRScheme {
             _sexps[40] = "(define (setmiscellaneous v) (set! *miscellaneous* v))";
             _sexps[41] = "(define (unemploymentrate) *unemployment-rate* )";
             _sexps[42] = "(define (unemploymenttax)" +
-                        "  (let loop ((names (hashtable-get *zips* *companyzip*)))" +
+                        "  (let loop ((names (or (hashtable-get *zips* *companyzip*) '())))" +
                         "               (if (null? names) (debug  \"no unemployment tax found\") " +
                         "                      (let* ((parts (string-split #\\space (car names)))" +
                         "                             (syms (map string->symbol " +

@@ -74,9 +74,8 @@ namespace TaxControls
 		{
 			Expression child0 = (Expression)_children[0];
 			object o0 = child0.GetSchemeValue(sc);
-			// Only the Scheme false object is false here; a numeric 0 still takes the then-branch,
-			// unlike GetValue.
-			if (o0 != CLRScheme.SchemeUtils.FALSE)
+			// Scheme's #f and, as in GetValue, a numeric 0 take the else-branch.
+			if (CLRScheme.SchemeUtils.Truth(o0) && !o0.Equals(0.0))
 			{
 				Expression child1 = (Expression)_children[1];
 				return child1.GetSchemeValue(sc);

@@ -133,9 +133,9 @@ namespace TaxControls
                             _roundingoptional = true;
                             break;
                         case "EffectiveDate":
-                            // Parsed with the current culture, so the same file can read
-                            // differently on other machines.
-                            _effectivedate = System.DateTime.Parse(tokens[1]);
+                            // Parsed with the invariant culture, so every machine reads the
+                            // same date.
+                            _effectivedate = System.DateTime.Parse(tokens[1], System.Globalization.CultureInfo.InvariantCulture);
                             break;
                         case "HomeZip":
                             _homezip = tokens[1];
@@ -559,9 +559,8 @@ namespace TaxControls
             }
             if (_after.Length > 0)
             {
-                // The double is formatted with the current culture; a decimal comma would make
-                // this Scheme text invalid.
-                sc.EvalString("(set! *taxamount* " + d + ")");
+                // Formatted with the invariant culture, which the Scheme reader parses.
+                sc.EvalString("(set! *taxamount* " + d.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")");
                 sc.EvalString(_after);
             }
             tc.Auxiliary = aux;
@@ -588,7 +587,7 @@ namespace TaxControls
             sc.Define("*filingstatus*", (int)tc.FilingStatus);
             sc.Define("*exemptions*", tc.Exemptions);
             sc.Define("*stateexemptions*", tc.StateExemptions);
-            sc.Define("*supplemental*", (!tc.Supplemental ? "#f" : "#t"));
+            sc.Define("*supplemental*", tc.Supplemental);
             sc.Define("*unemployment-rate*", tc.UnemploymentRate);
             sc.Define("*pay-date*", Util.Date2Int(tc.PayDate));
             return sc;

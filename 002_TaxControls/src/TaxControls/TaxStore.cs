@@ -141,54 +141,58 @@ internal static class TaxStore
 
 	  // Read first 2 byte count, followed by string
       System.IO.BinaryReader bin = new System.IO.BinaryReader(stream);
-      string version = string.Empty;
-	  ushort slen = bin.ReadUInt16();
-	  bool extracted = false;
-	  bool termed = false;
-	  for ( ushort i = 0; i < slen; i++ ) {
+      try {
+        string version = string.Empty;
+        ushort slen = bin.ReadUInt16();
+        bool extracted = false;
+        bool termed = false;
+        for ( ushort i = 0; i < slen; i++ ) {
 
- 	    byte b = bin.ReadByte();
-        // Bytes after the first zero are not part of the serial; a byte of 31 among them marks
-        // that a trailing byte block follows the taxes.
-        if (termed) {
-          // get uncompressed bytes
-          if (b == 31) {     // ESC
-            extracted = true;
+          byte b = bin.ReadByte();
+          // Bytes after the first zero are not part of the serial; a byte of 31 among them marks
+          // that a trailing byte block follows the taxes.
+          if (termed) {
+            // get uncompressed bytes
+            if (b == 31) {     // ESC
+              extracted = true;
+            }
+            continue;
           }
-          continue;
+            if (b != 0) {
+                 version+=Convert.ToChar(b);
+            } else if (b == 0) {
+              termed = true;
+            }
         }
-          if (b != 0) {
-               version+=Convert.ToChar(b);
-          } else if (b == 0) {
-            termed = true;
+        // in case more than one version, get first one
+        int pos = version.IndexOf('\0');
+        if (pos < 0) {
+          tf._serial = version;
+        }
+        else {
+          tf._serial = version.Substring(0,pos);
+        }
+
+        uint n = bin.ReadUInt16();
+        for (ushort i = 0; i < n; i++) {
+          Tax t = new Tax();
+          t.Read(bin);
+          AddTax(t, tf);
+        }
+
+        // check for extracted bytes
+        if (extracted) {
+          n = bin.ReadUInt32();
+          List<byte> lb = new List<byte>();
+          for ( int i = 0; i < n; i++ ) {
+            lb.Add(bin.ReadByte());
           }
-      }
-      // in case more than one version, get first one
-      int pos = version.IndexOf('\0');
-      if (pos < 0) {
-        tf._serial = version;
-      }
-      else {
-        tf._serial = version.Substring(0,pos);
-      }
-
-	  uint n = bin.ReadUInt16();
-	  for (ushort i = 0; i < n; i++) {
-		Tax t = new Tax();
-		t.Read(bin);
-		AddTax(t, tf);
-	  }
-
-      // check for extracted bytes
-      if (extracted) {
-        n = bin.ReadUInt32();
-        List<byte> lb = new List<byte>();
-        for ( int i = 0; i < n; i++ ) {
-          lb.Add(bin.ReadByte());
+          tf._bytes = lb.ToArray();
         }
-        tf._bytes = lb.ToArray();
       }
-      bin.Close();
+      finally {
+        bin.Close();
+      }
       // The caller's table is set before the script file runs, so script code sees the binary
       // taxes.
       taxes._taxes = tf._taxes;

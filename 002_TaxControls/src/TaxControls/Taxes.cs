@@ -447,6 +447,7 @@ public class Taxes : IEnumerable
       h.Add("SC", 41);
       h.Add("SD", 42);
       h.Add("TN", 43);
+      h.Add("TX", 51);
       h.Add("UT", 44);
       h.Add("VT", 45);
       h.Add("VA", 46);
@@ -508,6 +509,7 @@ public class Taxes : IEnumerable
           case 48: return 54;
           case 49: return 55;
           case 50: return 56;
+          case 51: return 48;
       }
     }
     return 0;
