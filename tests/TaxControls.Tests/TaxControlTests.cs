@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using Xunit;
 
+// TaxStore caches loaded files in one unsynchronised dictionary, as the single-threaded Demo uses
+// it, so test classes that load files must not run at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TaxControls.Tests
 {
    public class TaxControlTests
