@@ -50,10 +50,10 @@ internal class Log
 			f.Delete();
 			using (System.IO.StreamWriter w = new System.IO.StreamWriter(path))
 			{
-				IEnumerator  xx = _list.GetEnumerator();
-				while(xx.MoveNext())
+				IEnumerator entries = _list.GetEnumerator();
+				while(entries.MoveNext())
 				{
-					w.Write("Log: {0}\r\n",xx.Current);
+					w.Write("Log: {0}\r\n",entries.Current);
 				}
 				w.Write("Log end\r\n");
 				w.Close();

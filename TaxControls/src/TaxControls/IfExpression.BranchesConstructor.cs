@@ -7,12 +7,12 @@ namespace TaxControls
    /// </summary>
    internal partial class IfExpression : ContainerExpression
    {
-      public IfExpression(string label, Operator slo, Expression left, Expression middle, Expression right)
-         : base(label, slo)
+      public IfExpression(string name, Operator op, Expression test, Expression thenexp, Expression elseexp)
+         : base(name, op)
       {
-         this.AddChild(left);
-         this.AddChild(middle);
-         this.AddChild(right);
+         this.AddChild(test);
+         this.AddChild(thenexp);
+         this.AddChild(elseexp);
       }
    }
 

@@ -112,10 +112,10 @@ namespace TaxControls
             // '='.
             Regex regex = new Regex(":");
             string[] entries = regex.Split(comments);
-            Regex eqregax = new Regex("=");
+            Regex eqregex = new Regex("=");
             foreach (string entry in entries)
             {
-                string[] tokens = eqregax.Split(entry);
+                string[] tokens = eqregex.Split(entry);
                 string token = tokens[0];
                 if (token != null)
                 {

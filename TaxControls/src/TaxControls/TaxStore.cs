@@ -27,12 +27,12 @@ internal static class TaxStore
 	  }
 
 	  // The stream is handed to Read, which closes it through the BinaryReader once parsing ends.
-	  System.IO.Stream _inx =
+	  System.IO.Stream stream =
              new System.IO.FileStream(path,
                                System.IO.FileMode.Open,
 	                           System.IO.FileAccess.Read,
                                System.IO.FileShare.Read);
-      TaxFile tf = Read(path, _inx, taxes);
+      TaxFile tf = Read(path, stream, taxes);
       _store[key] = tf;
       return tf._taxes;
    }
@@ -68,12 +68,12 @@ internal static class TaxStore
      if (!System.IO.File.Exists(path)) {
         throw new TaxControlException("File specified in 'DataFilename' not found.");
 	 }
-	 System.IO.Stream _inx =
+	 System.IO.Stream stream =
              new System.IO.FileStream(path,
                                System.IO.FileMode.Open,
 	                           System.IO.FileAccess.Read,
                                System.IO.FileShare.Read);
-      TaxFile tf = Read(path, _inx, taxes);
+      TaxFile tf = Read(path, stream, taxes);
       _store[key] = tf;
       CLRScheme.Scheme ss = tf._sc;
       child.GlobalEnvironment.Parent = ss.GlobalEnvironment;
@@ -243,24 +243,24 @@ internal static class TaxStore
    /// then 94105 through 94110, seven values.
    /// </summary>
    private static List<int> SplitZipString(string z) {
-    string[] sits;
+    string[] parts;
     List<int> ret = new List<int>();
     System.Text.RegularExpressions.Regex regex =
          new System.Text.RegularExpressions.Regex(",");
-    sits = regex.Split(z);
+    parts = regex.Split(z);
     // An empty string splits into one empty element and yields no ZIPs.
-    if (sits[0].Length > 0) {
+    if (parts[0].Length > 0) {
        System.Text.RegularExpressions.Regex nextregex =
          new System.Text.RegularExpressions.Regex("-");
-       foreach (var v in sits) {
-           string[] its = nextregex.Split(v);
-           if (its.Length == 1) {
-              int it = Int32.Parse(its[0]);
+       foreach (var v in parts) {
+           string[] range = nextregex.Split(v);
+           if (range.Length == 1) {
+              int it = Int32.Parse(range[0]);
               ret.Add(it);
          }
          else {
-           int start = Int32.Parse(its[0]);
-           int end = Int32.Parse(its[1]);
+           int start = Int32.Parse(range[0]);
+           int end = Int32.Parse(range[1]);
            for (int i = start; i <= end; i++) {
              ret.Add(i);
            }

@@ -16,7 +16,7 @@ public class Taxes : IEnumerable
 	internal Scheme _sc;
 	private string _serial;
 
-   private static Dictionary<string,int> h;
+   private static Dictionary<string,int> _stateIndexes;
 
    internal Taxes(CTaxControl tc) {
 		_taxcontrol = tc;
@@ -107,27 +107,27 @@ public class Taxes : IEnumerable
       // a key points to at least one value
       // qualify candidates based on PayDate
       // choose the newest effective date among qualified
-      ArrayList _defaults = new ArrayList();
+      ArrayList qualified = new ArrayList();
       DateTime d = _taxcontrol.PayDate;
       Tax newest = null;
       for (int i = 0; i < al.Count; i++) {
         Tax t = (Tax) al[i];
         DateTime eff = t.EffectiveDate;
         if (eff <= d) {
-           _defaults.Add(t);
+           qualified.Add(t);
         }
      }
-     if (_defaults.Count == 0) {
+     if (qualified.Count == 0) {
        return (Tax) al[0];
      }
-     if (_defaults.Count == 1) {
-       return (Tax) _defaults[0];
+     if (qualified.Count == 1) {
+       return (Tax) qualified[0];
      }
 
-     newest = (Tax) _defaults[0];
+     newest = (Tax) qualified[0];
      DateTime age = newest.EffectiveDate;
-     for (int i = 1; i < _defaults.Count; i++) {
-       Tax k = (Tax) _defaults[i];
+     for (int i = 1; i < qualified.Count; i++) {
+       Tax k = (Tax) qualified[i];
        DateTime age0 = k.EffectiveDate;
        if (age0 > age) {
          newest = k;
@@ -283,23 +283,23 @@ public class Taxes : IEnumerable
    }
 
    private ArrayList SplitZipString(string z) {
-    string[] sits;
+    string[] parts;
     ArrayList ret = new ArrayList();
     System.Text.RegularExpressions.Regex regex =
          new System.Text.RegularExpressions.Regex(",");
-    sits = regex.Split(z);
-    if (sits[0].Length > 0) {
+    parts = regex.Split(z);
+    if (parts[0].Length > 0) {
        System.Text.RegularExpressions.Regex nextregex =
          new System.Text.RegularExpressions.Regex("-");
-       foreach (var v in sits) {
-           string[] its = nextregex.Split(v);
-           if (its.Length == 1) {
-              int it = Int32.Parse(its[0]);
+       foreach (var v in parts) {
+           string[] range = nextregex.Split(v);
+           if (range.Length == 1) {
+              int it = Int32.Parse(range[0]);
               ret.Add(it);
          }
          else {
-           int start = Int32.Parse(its[0]);
-           int end = Int32.Parse(its[1]);
+           int start = Int32.Parse(range[0]);
+           int end = Int32.Parse(range[1]);
            for (int i = start; i <= end; i++) {
              ret.Add(i);
            }
@@ -401,62 +401,62 @@ public class Taxes : IEnumerable
   internal int FromState(string name) {
     string abbr = name.Substring(0,2);
     int num;
-    if (h == null) {
-      h = new Dictionary<string, int>(51);
-      h.Add("AL", 0);
-      h.Add("AK", 1);
-      h.Add("AZ", 2);
-      h.Add("AR", 3);
-      h.Add("CA", 4);
-      h.Add("CO", 5);
-      h.Add("CT", 6);
-      h.Add("DE", 7);
-      h.Add("DC", 8);
-      h.Add("FL", 9);
-      h.Add("GA", 10);
-      h.Add("HI", 11);
-      h.Add("ID", 12);
-      h.Add("IL", 13);
-      h.Add("IN", 14);
-      h.Add("IA", 15);
-      h.Add("KS", 16);
-      h.Add("KY", 17);
-      h.Add("LA", 18);
-      h.Add("ME", 19);
-      h.Add("MD", 20);
-      h.Add("MA", 21);
-      h.Add("MI", 22);
-      h.Add("MN", 23);
-      h.Add("MS", 24);
-      h.Add("MO", 25);
-      h.Add("MT", 26);
-      h.Add("NE", 27);
-      h.Add("NV", 28);
-      h.Add("NH", 29);
-      h.Add("NJ", 30);
-      h.Add("NM", 31);
-      h.Add("NY", 32);
-      h.Add("NC", 33);
-      h.Add("ND", 34);
-      h.Add("OH", 35);
-      h.Add("OK", 36);
-      h.Add("OR", 37);
-      h.Add("PA", 38);
-      h.Add("PR", 39);
-      h.Add("RI", 40);
-      h.Add("SC", 41);
-      h.Add("SD", 42);
-      h.Add("TN", 43);
-      h.Add("TX", 51);
-      h.Add("UT", 44);
-      h.Add("VT", 45);
-      h.Add("VA", 46);
-      h.Add("WA", 47);
-      h.Add("WV", 48);
-      h.Add("WI", 49);
-      h.Add("WY", 50);
+    if (_stateIndexes == null) {
+      _stateIndexes = new Dictionary<string, int>(51);
+      _stateIndexes.Add("AL", 0);
+      _stateIndexes.Add("AK", 1);
+      _stateIndexes.Add("AZ", 2);
+      _stateIndexes.Add("AR", 3);
+      _stateIndexes.Add("CA", 4);
+      _stateIndexes.Add("CO", 5);
+      _stateIndexes.Add("CT", 6);
+      _stateIndexes.Add("DE", 7);
+      _stateIndexes.Add("DC", 8);
+      _stateIndexes.Add("FL", 9);
+      _stateIndexes.Add("GA", 10);
+      _stateIndexes.Add("HI", 11);
+      _stateIndexes.Add("ID", 12);
+      _stateIndexes.Add("IL", 13);
+      _stateIndexes.Add("IN", 14);
+      _stateIndexes.Add("IA", 15);
+      _stateIndexes.Add("KS", 16);
+      _stateIndexes.Add("KY", 17);
+      _stateIndexes.Add("LA", 18);
+      _stateIndexes.Add("ME", 19);
+      _stateIndexes.Add("MD", 20);
+      _stateIndexes.Add("MA", 21);
+      _stateIndexes.Add("MI", 22);
+      _stateIndexes.Add("MN", 23);
+      _stateIndexes.Add("MS", 24);
+      _stateIndexes.Add("MO", 25);
+      _stateIndexes.Add("MT", 26);
+      _stateIndexes.Add("NE", 27);
+      _stateIndexes.Add("NV", 28);
+      _stateIndexes.Add("NH", 29);
+      _stateIndexes.Add("NJ", 30);
+      _stateIndexes.Add("NM", 31);
+      _stateIndexes.Add("NY", 32);
+      _stateIndexes.Add("NC", 33);
+      _stateIndexes.Add("ND", 34);
+      _stateIndexes.Add("OH", 35);
+      _stateIndexes.Add("OK", 36);
+      _stateIndexes.Add("OR", 37);
+      _stateIndexes.Add("PA", 38);
+      _stateIndexes.Add("PR", 39);
+      _stateIndexes.Add("RI", 40);
+      _stateIndexes.Add("SC", 41);
+      _stateIndexes.Add("SD", 42);
+      _stateIndexes.Add("TN", 43);
+      _stateIndexes.Add("TX", 51);
+      _stateIndexes.Add("UT", 44);
+      _stateIndexes.Add("VT", 45);
+      _stateIndexes.Add("VA", 46);
+      _stateIndexes.Add("WA", 47);
+      _stateIndexes.Add("WV", 48);
+      _stateIndexes.Add("WI", 49);
+      _stateIndexes.Add("WY", 50);
     }
-    if (h.TryGetValue(abbr, out num)) {
+    if (_stateIndexes.TryGetValue(abbr, out num)) {
        switch (num) {
           case 0: return 1;
           case 1: return 2;
