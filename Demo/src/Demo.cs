@@ -708,15 +708,14 @@ public class Demo : Form
         taxCtl.Supplemental = cbSupplemental.Checked;
         taxCtl.SelectedTax = "Federal Income Tax";
         taxCtl.PayPeriodsPerYear = ppo.payPeriodsPerYear;
-        taxCtl.Earnings = (decimal)SafeParse(txtEarnings);
+        taxCtl.Earnings = SafeParse(txtEarnings);
         taxCtl.Exemptions = (int)SafeParse(txtExemptions);
-        taxCtl.YTDEarnings = (decimal)SafeParse(txtYTDEarnings);
-        taxCtl.Exemptions = (int)SafeParse(txtExemptions);
+        taxCtl.YTDEarnings = SafeParse(txtYTDEarnings);
         taxCtl.FilingStatus = (FilingStatus)lstFederalStatus.SelectedIndex;
         taxCtl.RoundWhenOptional = cbRound.Checked;
         // txtMiscellaneous is null when the federal tax has no misc tag. SafeParse then catches
         // the NullReferenceException and gives 0.
-        taxCtl.Miscellaneous = (decimal)SafeParse(txtMiscellaneous);
+        taxCtl.Miscellaneous = SafeParse(txtMiscellaneous);
         // The checkbox is passed as Auxiliary: -1 when checked, 0 when not.
         taxCtl.Auxiliary = cbMultipleJobs.Checked ? -1.0M : 0.0M;
 
@@ -726,13 +725,13 @@ public class Demo : Form
         decimal med_tax = FindTax("FICA Med");
         // State, local and withheld "O" taxes are subtracted further down. Example: 2000.00 −
         // 150.00 − 124.00 − 29.00 = 1697.00 before state.
-        decimal net = (decimal)taxCtl.Earnings - fed_tax - ss_tax - med_tax;
+        decimal net = taxCtl.Earnings - fed_tax - ss_tax - med_tax;
 
         pnlPaycheck.SuspendLayout();
         // Results are rebuilt from scratch on each compute, as name/value label pairs.
         pnlPaycheck.Controls.Clear();
 
-        MakeResult("Earnings", "Gross Earnings", (decimal)taxCtl.Earnings, pnlPaycheck, false);
+        MakeResult("Earnings", "Gross Earnings", taxCtl.Earnings, pnlPaycheck, false);
         SkipLine(pnlPaycheck);
         MakeResult("Federal Tax", "Federal Income Tax", fed_tax, pnlPaycheck, false);
         MakeResult("Social Security", "Social Security (Employee portion)", ss_tax, pnlPaycheck, false);
@@ -748,8 +747,8 @@ public class Demo : Form
             // earnings and pay periods carry over from the federal setup above.
             taxCtl.StateExemptions = (int)SafeParse(txtStateExemptions);
             taxCtl.FilingStatus = (FilingStatus)lstStateStatus.SelectedIndex;
-            taxCtl.Miscellaneous = (decimal)SafeParse(txtStateMiscellaneous);
-            taxCtl.Auxiliary = (decimal)SafeParse(txtStateAuxiliary);
+            taxCtl.Miscellaneous = SafeParse(txtStateMiscellaneous);
+            taxCtl.Auxiliary = SafeParse(txtStateAuxiliary);
 
             decimal st_tax = Math.Round(taxCtl.TaxAmount(), 2);
             net -= st_tax;
@@ -830,7 +829,7 @@ public class Demo : Form
                 // after the loop.
                 if (t.Name.StartsWith("OR WBF")|t.Name.StartsWith("WA LNI"))
                 {
-                    taxCtl.Auxiliary = (decimal)SafeParse(txtHours);
+                    taxCtl.Auxiliary = SafeParse(txtHours);
                 }
                 taxCtl.SelectedTax = t.Name;
                 decimal val = taxCtl.TaxAmount();

@@ -36,8 +36,7 @@ internal class Log
 
 	public static void Write(float f)
 	{
-	   string str = f.ToString();
-	   Write(str);
+	   Write(f.ToString());
 	} 
 
 	public static void toFile(String path)

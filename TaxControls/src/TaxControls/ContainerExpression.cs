@@ -132,7 +132,7 @@ namespace TaxControls
          _op.Read(b);
          // Read only to keep the stream position aligned; the child count read in ContainerRead
          // decides how many children follow.
-         ushort operands = b.ReadUInt16();
+         b.ReadUInt16();
          ContainerRead(b);
       }
 
@@ -193,8 +193,7 @@ namespace TaxControls
             Expression child = (Expression)_children[i];
             // Every child's operator sees the total of all children before it, so reordering
             // children can change the result.
-            double d = child.Operate(tc, r, pTax);
-            r = d;
+            r = child.Operate(tc, r, pTax);
          }
          return r;
       }

@@ -41,11 +41,11 @@ namespace TaxControls
 		public override void Read(BinaryReader b)
 		{
 			// The leading name string is read only to advance the stream; the value is discarded.
-			string st =Util.GetString(b);  // should be name
+			Util.GetString(b);
 			_op = new Operator();
 			_op.Read(b);
 			// The child count is consumed here so ContainerRead starts at the first child.
-			UInt16 count = b.ReadUInt16();// needed for debugging only
+			b.ReadUInt16();
 			ContainerRead(b);
 		}
 

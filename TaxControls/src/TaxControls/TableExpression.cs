@@ -69,8 +69,7 @@ namespace TaxControls
 		{
 			// Amounts are stored as fixed-point integers scaled by 10000: 125000000 reads as
 			// 12500.0.
-			double d =(b.ReadInt64()/10000.0);
-			return d;
+			return (b.ReadInt64()/10000.0);
 		}
 
 		public void AddEntry(TableEntry e)
@@ -117,10 +116,10 @@ namespace TaxControls
 				i--;
 			}
 			TableEntry e= (TableEntry)_entries[i];
-			r = (double)(value-e._base);
+			r = value-e._base;
 			// Example: base 10000, rate 0.1, plus 500 and value 12500 gives 2500 * 0.1 + 500 =
 			// 750.
-			amt = (double)((r*e.rate) + e.plus);  
+			amt = (r*e.rate) + e.plus;  
 			return amt;
 		}
 
@@ -151,8 +150,8 @@ namespace TaxControls
                 i--;
             }
             TableEntry e = (TableEntry)_entries[i];
-            r = (double)(value - e._base);
-            amt = (double)((r * e.rate) + e.plus);
+            r = value - e._base;
+            amt = (r * e.rate) + e.plus;
             return CLRScheme.SchemeUtils.Num(amt);
         }
 

@@ -175,8 +175,7 @@ namespace TaxControls
                             // extra internal stuff
                             try
                             {
-                                string toke = tokens[1];
-                                _offset = UInt32.Parse(toke);
+                                _offset = UInt32.Parse(tokens[1]);
                                 _compiled = true;
                             }
                             catch (Exception)
@@ -256,30 +255,21 @@ namespace TaxControls
         {
             get
             {
-                string line = findString("StateExemptions: ");
-
-                return line;
-
+                return findString("StateExemptions: ");
             }
         }
         public string MiscellaneousInstructions
         {
             get
             {
-                string line = findString("Miscellaneous: ");
-
-                return line;
-
+                return findString("Miscellaneous: ");
             }
         }
         public string AuxiliaryInstructions
         {
             get
             {
-                string line = findString("Auxiliary: ");
-
-                return line;
-
+                return findString("Auxiliary: ");
             }
         }
 

@@ -61,8 +61,7 @@ internal static class TaxStore
                                         Taxes taxes) {
      string key = new System.IO.FileInfo(path).FullName.ToLower().Trim();
      if (_store.ContainsKey(key)) {
-        CLRScheme.Scheme s = _store[key]._sc;
-        child.GlobalEnvironment.Parent = s.GlobalEnvironment;
+        child.GlobalEnvironment.Parent = _store[key]._sc.GlobalEnvironment;
         return child;
      }
      if (!System.IO.File.Exists(path)) {
@@ -75,8 +74,7 @@ internal static class TaxStore
                                System.IO.FileShare.Read);
       TaxFile tf = Read(path, stream, taxes);
       _store[key] = tf;
-      CLRScheme.Scheme ss = tf._sc;
-      child.GlobalEnvironment.Parent = ss.GlobalEnvironment;
+      child.GlobalEnvironment.Parent = tf._sc.GlobalEnvironment;
       return child;
    }
 
@@ -198,8 +196,7 @@ internal static class TaxStore
       taxes._taxes = tf._taxes;
       // custom tables
       LoadCustomTable(path, tf);
-      Hashtable ht = Zips2Lists(tf._zip2names);
-      tf._sc.Define("*zips*", ht);
+      tf._sc.Define("*zips*", Zips2Lists(tf._zip2names));
       tf._sc.Define("*taxes*", tf._taxhash);
       return tf;
    }
@@ -255,8 +252,7 @@ internal static class TaxStore
        foreach (var v in parts) {
            string[] range = nextregex.Split(v);
            if (range.Length == 1) {
-              int it = Int32.Parse(range[0]);
-              ret.Add(it);
+              ret.Add(Int32.Parse(range[0]));
          }
          else {
            int start = Int32.Parse(range[0]);

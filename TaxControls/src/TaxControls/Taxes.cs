@@ -181,7 +181,7 @@ public class Taxes : IEnumerable
 				}
 			}
 		}
-		return (Tax) null;
+		return null;
    }
 
    public void Add(Tax t) {
@@ -294,8 +294,7 @@ public class Taxes : IEnumerable
        foreach (var v in parts) {
            string[] range = nextregex.Split(v);
            if (range.Length == 1) {
-              int it = Int32.Parse(range[0]);
-              ret.Add(it);
+              ret.Add(Int32.Parse(range[0]));
          }
          else {
            int start = Int32.Parse(range[0]);
@@ -367,8 +366,7 @@ public class Taxes : IEnumerable
          }
        }
      }
-     System.Collections.ICollection kk = h.Keys;
-     System.Collections.IEnumerator ee = kk.GetEnumerator();
+     System.Collections.IEnumerator ee = h.Keys.GetEnumerator();
      if (ee.MoveNext()) {
         ret = (string) ee.Current;
         while (ee.MoveNext()) {
