@@ -48,7 +48,7 @@ namespace TaxControls
             _name = name;
         }
 
-        // constructor for Modifing
+        // constructor for Modifying
 
         internal Tax(string name, string formula, string xml, string pub,
             string taxtype, bool withheld, bool rnd_req, bool rnd_opt, string zip,

@@ -151,7 +151,7 @@ internal static class TaxStore
           // that a trailing byte block follows the taxes.
           if (termed) {
             // get uncompressed bytes
-            if (b == 31) {     // ESC
+            if (b == 31) {     // unit separator
               extracted = true;
             }
             continue;
