@@ -30,14 +30,14 @@ namespace TaxControls
 		{
 			get
 			{
-				DictionaryEntry point = (DictionaryEntry)_en.Current;
-				if(point.Value is ArrayList)
+				DictionaryEntry entry = (DictionaryEntry)_en.Current;
+				if(entry.Value is ArrayList)
 				{
-					return _taxes.GetNewestBeforePayDate((ArrayList)point.Value);
+					return _taxes.GetNewestBeforePayDate((ArrayList)entry.Value);
 				}
 				else
 				{
-					return point.Value;
+					return entry.Value;
 				}
 			}
 		}

@@ -206,14 +206,14 @@ internal static class TaxStore
    /// by lower-cased name.
    /// </summary>
    internal static void RegisterZip(Tax t, TaxFile tf) {
-      List<int> ar = SplitZipString(t.Zip);
-      IEnumerator e = ar.GetEnumerator();
+      List<int> zips = SplitZipString(t.Zip);
+      IEnumerator e = zips.GetEnumerator();
       while (e.MoveNext()) {
-        int zk = (int) e.Current;
-        if (!tf._zip2names.ContainsKey(zk)) {
-           tf._zip2names[zk] = new HashSet<string>();
+        int zip = (int) e.Current;
+        if (!tf._zip2names.ContainsKey(zip)) {
+           tf._zip2names[zip] = new HashSet<string>();
         }
-        tf._zip2names[zk].Add(t.Name);
+        tf._zip2names[zip].Add(t.Name);
       }
 
       object obj = CLRScheme.SchemeUtils.MakeTaxVector(t);

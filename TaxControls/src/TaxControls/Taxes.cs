@@ -75,9 +75,9 @@ public class Taxes : IEnumerable
 
    public string Dump() {
      string ret = string.Empty;
-     var arr = GetEnumerator();
-     while (arr.MoveNext()) {
-       Tax t = (Tax) arr.Current;
+     var en = GetEnumerator();
+     while (en.MoveNext()) {
+       Tax t = (Tax) en.Current;
        ret += t.Name;
      }
      return ret;
@@ -125,13 +125,13 @@ public class Taxes : IEnumerable
      }
 
      newest = (Tax) qualified[0];
-     DateTime age = newest.EffectiveDate;
+     DateTime newestDate = newest.EffectiveDate;
      for (int i = 1; i < qualified.Count; i++) {
-       Tax k = (Tax) qualified[i];
-       DateTime age0 = k.EffectiveDate;
-       if (age0 > age) {
-         newest = k;
-         age = age0;
+       Tax t = (Tax) qualified[i];
+       DateTime eff = t.EffectiveDate;
+       if (eff > newestDate) {
+         newest = t;
+         newestDate = eff;
        }
      }
      return newest;
@@ -228,9 +228,9 @@ public class Taxes : IEnumerable
             for (int i = 0; i < al.Count; i++) {
               Tax t = (Tax) al[i];
               // The comparison is case-sensitive here, although the key lookup above is not.
-              bool n0 = t.Name.Equals(name);
-              bool e0 = t.EffectiveDate.Equals(eff);
-              if (n0 && e0) {
+              bool sameName = t.Name.Equals(name);
+              bool sameDate = t.EffectiveDate.Equals(eff);
+              if (sameName && sameDate) {
 				  al.Remove(t);
                   if (al.Count == 0) {
 				    _taxes.Remove(lowerkey);
@@ -254,14 +254,14 @@ public class Taxes : IEnumerable
    }
 
    internal void RegisterZip(Tax t) {
-      ArrayList ar = SplitZipString(t.Zip);
-      IEnumerator e = ar.GetEnumerator();
+      ArrayList zips = SplitZipString(t.Zip);
+      IEnumerator e = zips.GetEnumerator();
       while (e.MoveNext()) {
-        int zk = (int) e.Current;
-        if (!_zip2names.ContainsKey(zk)) {
-           _zip2names.Add(zk, new HashSet<string>());
+        int zip = (int) e.Current;
+        if (!_zip2names.ContainsKey(zip)) {
+           _zip2names.Add(zip, new HashSet<string>());
         }
-        _zip2names[zk].Add(t.Name);
+        _zip2names[zip].Add(t.Name);
       }
 
       object obj = SchemeUtils.MakeTaxVector(t);
@@ -323,7 +323,7 @@ public class Taxes : IEnumerable
      }
 
      // put everything in the hash to avoid dups
-     Hashtable h = new Hashtable(10);
+     Hashtable names = new Hashtable(10);
      CLRScheme.Environment e = new CLRScheme.Environment(null, null, sc.GlobalEnvironment);
      string ret = string.Empty;
      e.Define("*workzip*", SchemeUtils.Num(workzip));
@@ -344,7 +344,7 @@ public class Taxes : IEnumerable
          object have = t.EvalWorkRule(sc, e);
          try {
            if (have == SchemeUtils.TRUE) {
-              h.Add(w, null);
+              names.Add(w, null);
            }
          } catch (System.ArgumentException) {
            // key is already there
@@ -359,14 +359,14 @@ public class Taxes : IEnumerable
          object have = t.EvalHomeRule(sc, e);
          try {
            if (have == SchemeUtils.TRUE) {
-             h.Add(w, null);
+             names.Add(w, null);
            }
          } catch (System.ArgumentException) {
            // key is already there
          }
        }
      }
-     System.Collections.IEnumerator ee = h.Keys.GetEnumerator();
+     System.Collections.IEnumerator ee = names.Keys.GetEnumerator();
      if (ee.MoveNext()) {
         ret = (string) ee.Current;
         while (ee.MoveNext()) {
